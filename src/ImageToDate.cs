@@ -32,7 +32,7 @@ namespace ImagToDate
             // The file sits in the folder of the running assembly, so every copy of the program
             // keeps its own settings.
             file = Path.GetDirectoryName(
-                System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                System.Reflection.Assembly.GetExecutingAssembly().Location);
             file = Path.Combine(file, "settings.dat");
 
             // A missing file gets defaults first, so the read below always has a file to open.

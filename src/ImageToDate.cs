@@ -88,7 +88,7 @@ namespace ImagToDate
 			        "MMM. dd, yyyy HHmm",
 			        "ddd, MMM. dd, yyyy HHmm",
 			        "yyyy-MM-dd_HH-mm-ss",
-			        "yymmdd",
+			        "yyMMdd",
 			        "{0}MM {1}dd {2}yyyy=Month;Day;Year"
 			    };
 

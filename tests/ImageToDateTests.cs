@@ -45,6 +45,7 @@ namespace ImagToDate.Tests
             Assert.Equal(string.Empty, s.DefaultTextValue);
             Assert.Equal(6, s.ArrayListDatePattern.Count);
             Assert.Equal("{0}MM {1}dd {2}yyyy=Month;Day;Year", s.ArrayListDatePattern[5]);
+            Assert.Equal("240305", new DateTime(2024, 3, 5, 10, 7, 0).ToString((string)s.ArrayListDatePattern[4]));
             Assert.True(s.EnableRID);
             Assert.Equal(new object[] { "jpg", "bmp", "gif", "png", "mp4" }, s.SupportedExtensions.ToArray());
             Assert.True(s.NotifyIntro && s.NotifyAfterRename && s.NotifyTotalMarked);

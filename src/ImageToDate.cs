@@ -70,12 +70,12 @@ namespace ImagToDate
             // An empty list field still adds one empty-string entry, because splitting "" gives
             // one empty element.
             _al_pattern.AddRange(split2[1].Split('|'));
-            _enable_rid = bool.Parse(split2[2].ToString());
+            _enable_rid = bool.Parse(split2[2]);
             _extensions.AddRange(split2[3].Split('|'));
 
-            _notify_enable_intro = bool.Parse(split2[4].ToString());
-            _notify_enable_after_rename_process = bool.Parse(split2[5].ToString());
-            _notify_total_marked = bool.Parse(split2[6].ToString());
+            _notify_enable_intro = bool.Parse(split2[4]);
+            _notify_enable_after_rename_process = bool.Parse(split2[5]);
+            _notify_total_marked = bool.Parse(split2[6]);
 
         }
 

@@ -50,32 +50,32 @@ namespace ImagToDate
             // The fields are read by position, so this order must match CreateSettingsFile and
             // SaveSettings. A file with fewer than seven fields throws here, and a flag that is
             // not "true" or "false" makes bool.Parse throw.
-            string[] split2 = read.Split('/');
+            string[] fields = read.Split('/');
 
             // A default pattern may carry text values after '='. For example, "{0}MM
             // {1}dd=Month;Day" gives the pattern "{0}MM {1}dd" and the text "Month;Day". Only the
             // part between the first and second '=' is kept.
-            if (split2[0].IndexOf('=') == -1)
+            if (fields[0].IndexOf('=') == -1)
             {
-                _default_pattern = split2[0];
+                _default_pattern = fields[0];
                 _default_textvalue = string.Empty;
             }
             else
             {
-                string[] split3 = split2[0].Split('=');
-                _default_pattern = split3[0];
-                _default_textvalue = split3[1];
+                string[] parts = fields[0].Split('=');
+                _default_pattern = parts[0];
+                _default_textvalue = parts[1];
             }
 
             // An empty list field still adds one empty-string entry, because splitting "" gives
             // one empty element.
-            _al_pattern.AddRange(split2[1].Split('|'));
-            _enable_rid = bool.Parse(split2[2]);
-            _extensions.AddRange(split2[3].Split('|'));
+            _al_pattern.AddRange(fields[1].Split('|'));
+            _enable_rid = bool.Parse(fields[2]);
+            _extensions.AddRange(fields[3].Split('|'));
 
-            _notify_enable_intro = bool.Parse(split2[4]);
-            _notify_enable_after_rename_process = bool.Parse(split2[5]);
-            _notify_total_marked = bool.Parse(split2[6]);
+            _notify_enable_intro = bool.Parse(fields[4]);
+            _notify_enable_after_rename_process = bool.Parse(fields[5]);
+            _notify_total_marked = bool.Parse(fields[6]);
 
         }
 
@@ -237,29 +237,29 @@ namespace ImagToDate
         {
             using (StreamWriter sw = new StreamWriter(file))
             {
-                string set_default = string.Empty;
+                string line = string.Empty;
 
                 // An empty text value writes no '=', which matches the constructor's branch for
                 // fields without '='.
                 if (_default_textvalue == string.Empty)
                 {
-                    set_default = _default_pattern + "/";
+                    line = _default_pattern + "/";
                 }
                 else
                 {
-                    set_default = _default_pattern + "=" + _default_textvalue  + "/";
+                    line = _default_pattern + "=" + _default_textvalue  + "/";
                 }
 
                 // Every list entry must be a string, or the cast to string[] throws.
-                set_default += string.Join("|", (string[])_al_pattern.ToArray(typeof(string))) + "/";
-                set_default += _enable_rid.ToString() + "/";
-                set_default += string.Join("|", (string[])_extensions.ToArray(typeof(string))) + "/";    
-                set_default += _notify_enable_intro.ToString() + "/";
-                set_default += _notify_enable_after_rename_process.ToString() + "/";
-                set_default += _notify_total_marked.ToString();
+                line += string.Join("|", (string[])_al_pattern.ToArray(typeof(string))) + "/";
+                line += _enable_rid.ToString() + "/";
+                line += string.Join("|", (string[])_extensions.ToArray(typeof(string))) + "/";    
+                line += _notify_enable_intro.ToString() + "/";
+                line += _notify_enable_after_rename_process.ToString() + "/";
+                line += _notify_total_marked.ToString();
 
-                System.Diagnostics.Debug.WriteLine(set_default);
-                sw.Write(set_default);
+                System.Diagnostics.Debug.WriteLine(line);
+                sw.Write(line);
             }
 
         }

@@ -277,7 +277,6 @@ namespace ImagToDate
         /// </summary>
         public static bool ValidateDateFormat(string text)
         {
-            bool valid = true;
             bool validation = false;
 
             char[] testchars = { 'M', 'd', 'y', 'H', 'h', 'm', 's', 't','{','}', ' ', '1','2','3','4','5','6','7','8','9','0','-', '_', '[', ']','(',')', ',', '.' };
@@ -297,8 +296,7 @@ namespace ImagToDate
                     break;
             }
 
-            valid = validation;
-            return valid;
+            return validation;
         }
 
         /// <summary>
